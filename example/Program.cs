@@ -1,5 +1,4 @@
-// The start: a console program that does the engine's part. It builds the scene, runs frames at 60 a second and
-// feeds what is typed, one command a line: start, swipe FROM TO, land ANGLE, back.
+// The start does the engine's part: builds the scene, runs 60 frames a second and feeds the commands typed.
 using System;
 using System.Globalization;
 using TalroDor.BottleFlip;
@@ -38,7 +37,7 @@ public static class Program
         bottle.SendMessage("Awake");
     }
 
-    // Frames: 36 pass the 0.5 s before the game starts, 66 the 1 s after a toss or the settle check and reload.
+    // Frames: 36 for the 0.5 s before the game starts, a swipe's flight, 126 up to 2 s after a landing.
     static void Play(string[] words)
     {
         switch (words.Length > 0 ? words[0] : "")
@@ -56,7 +55,7 @@ public static class Program
                     Frames(1);
                 }
                 Input.buttonUp = false;
-                Frames(66);
+                Frames((int)(120 * game.m_rig.velocity.y / -Physics2D.gravity.y));
                 Console.WriteLine($"velocity {game.m_rig.velocity.y:F2}, spin {game.m_rig.angularVelocity:F2}");
                 break;
             case "land":
@@ -64,7 +63,7 @@ public static class Program
                 game.m_rig.velocity = Vector2.zero;
                 game.m_rig.angularVelocity = 0f;
                 game.m_rig.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D());
-                Frames(66);
+                Frames(126);
                 break;
             case "back":
                 game.OnClickeBack();

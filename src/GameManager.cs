@@ -137,6 +137,10 @@ namespace TalroDor.BottleFlip
             // Collisions stay ignored for one second after the toss, so contact at launch is not
             // taken as a landing.
             floorTouched = false;
+            if (m_rig.IsTouchingLayers())
+            {
+                OnCollisionEnter2D(null);
+            }
         }
 
         void Add1Point()

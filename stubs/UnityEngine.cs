@@ -1,4 +1,4 @@
-// A stand-in for the Unity engine: only the members that the game and its start call, each doing the plain thing.
+// A stand-in for the Unity engine: only the members that the game and its start call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,14 +54,13 @@ namespace UnityEngine
         public void StopAllCoroutines() { routines.Clear(); }
         public void Invoke(string methodName, float time) { invokes.Add((methodName, Time.time + time)); }
 
-        // Runs to the next yield: `yield return 0` waits a frame, WaitForSeconds that many seconds.
+        // Runs to the next yield: WaitForSeconds waits that long, anything else a frame.
         void Step(IEnumerator routine)
         {
             if (routine.MoveNext()) routines[routine] = Time.time + (routine.Current is WaitForSeconds wait ? wait.seconds : 0f);
             else routines.Remove(routine);
         }
 
-        // One frame: resumes the routines due, then fires the invokes due.
         public void RunFrame()
         {
             foreach (var routine in routines.Where(r => r.Value <= Time.time).Select(r => r.Key).ToList())
@@ -82,6 +81,8 @@ namespace UnityEngine
         public float angularVelocity;
         public void AddForce(Vector2 force) { velocity = velocity + force * Time.fixedDeltaTime; }
         public void AddTorque(float torque) { angularVelocity += torque * Time.fixedDeltaTime; }
+        // No colliders: resting up and down means on the floor.
+        public bool IsTouchingLayers() { return velocity.y == 0f; }
     }
 
     public class AudioClip : Object { }
@@ -109,7 +110,7 @@ namespace UnityEngine
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
     }
 
-    public struct Vector3 { public float x, y, z; }
+    public struct Vector3 { public float y, z; }
     public static class Physics2D { public static Vector2 gravity; }
     public class Collision2D { }
     public class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
@@ -138,7 +139,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static int active;
-        // Set by the start, which builds the scene.
+        // Set by the start.
         public static Action<int> loader;
         public static Scene GetActiveScene() { return new Scene { buildIndex = active }; }
         public static void LoadScene(int sceneBuildIndex) { active = sceneBuildIndex; loader(sceneBuildIndex); }

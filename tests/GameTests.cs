@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Scores and the lost-round count carry over between runs, as PlayerPrefs do.
+// PlayerPrefs carry scores and lost rounds over between runs.
 public class GameTests
 {
     const string Toss = "swipe 0.25 1";
@@ -39,6 +39,7 @@ public class GameTests
     public void UprightLandingsOnBothSidesScore()
     {
         Assert.Equal("game: 2", Play("start", Toss, "land 14", Toss, "land 346").Last());
+        Assert.Equal("game: 1", Play("start", "swipe 0.25 0.3", "land 0").Last());
     }
 
     [Fact]
