@@ -91,7 +91,7 @@ namespace TalroDor.BottleFlip
             StartCoroutine(WaitForFirstTouch());
         }
 
-        float MakeFormula(float f)
+        float SwipeCurve(float f)
         {
             return Mathf.Sqrt(f);
         }
@@ -108,7 +108,7 @@ namespace TalroDor.BottleFlip
                     // Square root of the 0..1 screen height. A press at 0.25 gives 0.5, a release
                     // at the top gives 1.0, so dist is 0.5 and the force is 0.5 * 5000 = 2500. A
                     // downward swipe gives a negative dist.
-                    pos0 = MakeFormula(Input.mousePosition.y / Screen.height);
+                    pos0 = SwipeCurve(Input.mousePosition.y / Screen.height);
                     StartCoroutine(WaitForTouchRelease());
                     break;
                 }
@@ -122,7 +122,7 @@ namespace TalroDor.BottleFlip
             {
                 if (Input.GetMouseButtonUp(0))
                 {
-                    pos1 = MakeFormula(Input.mousePosition.y / Screen.height);
+                    pos1 = SwipeCurve(Input.mousePosition.y / Screen.height);
                     dist = pos1 - pos0;
                     break;
                 }
